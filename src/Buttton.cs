@@ -1,0 +1,13 @@
+using UnityEngine;
+using UnityEngine.UI;
+using UnityEngine.Advertisements;
+
+public class Buttton : MonoBehaviour
+{
+
+    public void Go()
+    { 
+        // Loads the scene by name through the older LoadLevel API.
+        Application.LoadLevel("12");
+    }
+}
