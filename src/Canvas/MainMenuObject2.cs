@@ -1,6 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
-using OG.Car;
+using RALNEDEX.Car;
 
 namespace RALNEDEX.Canvas
 {
@@ -52,7 +52,7 @@ namespace RALNEDEX.Canvas
             buttonPrevCar.enabled = false;
             buttonNextCar.enabled = false;
 
-            carName.text = GameManager.instance.language.Get("loading");
+            carName.text = GameManager.instance.language.Get("@loading");
 
             EventManager.StartListening(Builder.EventCarBuilded, OnCarPreviewSpawned);
             new Builder()

@@ -1,9 +1,11 @@
 using UnityEngine;
 using UnityEngine.UI;
-using OG.Serializable;
+using RALNEDEX.Serializable;
 
 namespace RALNEDEX.Canvas
 {
+    using Map = RALNEDEX.Serializable.Map;
+
     /// <summary>
     /// One row in the map list. Selecting a row broadcasts an event so every other row clears its
     /// highlight.
