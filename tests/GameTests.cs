@@ -83,6 +83,7 @@ public class GameTests
         Assert.Null(Engine.dialog);
         Assert.False(Engine.quit);
 
+        Engine.fixedSteps = 0;
         Run("key Escape");
         Engine.Tap("positive");
         Assert.False(Engine.quit);

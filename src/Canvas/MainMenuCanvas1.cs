@@ -33,10 +33,9 @@ namespace RALNEDEX.Canvas
         }
 
         /// <summary>
-        /// Escape maps to the Android back button. Reading GetKeyUp in FixedUpdate can miss or
-        /// repeat presses, since physics steps do not match frames.
+        /// Escape maps to the Android back button.
         /// </summary>
-        private void FixedUpdate()
+        private void Update()
         {
             if (Input.GetKeyUp(KeyCode.Escape))
             {

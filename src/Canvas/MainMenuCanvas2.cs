@@ -36,7 +36,7 @@ namespace RALNEDEX.Canvas
         /// <summary>
         /// Back goes to the start menu.
         /// </summary>
-        private void FixedUpdate()
+        private void Update()
         {
             if (Input.GetKeyUp(KeyCode.Escape))
             {

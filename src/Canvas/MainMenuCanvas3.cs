@@ -35,7 +35,7 @@ namespace RALNEDEX.Canvas
             base.OnDisable();
         }
 
-        private void FixedUpdate()
+        private void Update()
         {
             if (Input.GetKeyUp(KeyCode.Escape))
             {

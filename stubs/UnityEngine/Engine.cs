@@ -17,6 +17,9 @@ namespace UnityEngine
 
         public static bool quit;
 
+        // Physics steps in each frame: none or several where the frame rate and the fixed timestep differ.
+        public static int fixedSteps = 1;
+
         // The host builds the scene of this name when it is loaded.
         public static Action<string> onLoad;
 
@@ -31,6 +34,7 @@ namespace UnityEngine
             pendingScene = null;
             quit = false;
             dialog = null;
+            fixedSteps = 1;
         }
 
         public static void Load(string scene)
@@ -40,7 +44,7 @@ namespace UnityEngine
             onLoad?.Invoke(scene);
         }
 
-        // Start where not yet run, FixedUpdate, Update, a step of each coroutine; a requested scene loads last.
+        // Start where not yet run, FixedUpdate per physics step, Update, a step of each coroutine; a requested scene loads last.
         public static void Frame()
         {
             List<MonoBehaviour> behaviours = objects.SelectMany(o => o.components).OfType<MonoBehaviour>().Where(b => b.isActiveAndEnabled).ToList();
@@ -51,7 +55,7 @@ namespace UnityEngine
                     behaviour.started = true;
                     if (behaviour.Call("Start") is System.Collections.IEnumerator routine) behaviour.StartCoroutine(routine);
                 }
-            foreach (string method in new[] { "FixedUpdate", "Update" })
+            foreach (string method in Enumerable.Repeat("FixedUpdate", fixedSteps).Append("Update"))
                 foreach (MonoBehaviour behaviour in behaviours)
                     if (behaviour.isActiveAndEnabled) behaviour.Call(method);
             foreach (Coroutine coroutine in running)
