@@ -98,7 +98,7 @@ public static class Game
             Vector3[] vertices = hill.GetComponent<MeshFilter>().mesh.vertices;
             Console.WriteLine($"hill at {hill.transform.position}: from {vertices[0]} to {vertices[^2]}, top {vertices.Max(v => v.y):F1}, ground {vertices[1].y:F1}");
         }
-        foreach (SmoothFallow camera in UnityEngine.Object.FindObjectsOfType(typeof(SmoothFallow)))
+        foreach (SmoothFollow camera in UnityEngine.Object.FindObjectsOfType(typeof(SmoothFollow)))
         {
             Console.WriteLine("camera at " + camera.transform.position);
         }
@@ -195,13 +195,13 @@ public static class Game
         map.groundMaterial = new Material();
         map.groundMaterial1 = new Material();
 
-        var camera = Root("Camera").AddComponent<SmoothFallow>();
+        var camera = Root("Camera").AddComponent<SmoothFollow>();
         camera.offest = new Vector2(0, 2);
         camera.transform.position = new Vector3(0, 0, -10);
 
         var level = Root("LevelManager").AddComponent<LevelManager>();
         level.map = map;
-        level.smoothFallow = camera;
+        level.smoothFollow = camera;
         level.carSpawnPosition = Child(level.gameObject, "SpawnPoint").transform;
         level.carSpawnPosition.localPosition = new Vector3(3, 4, 0);
 

@@ -9,7 +9,7 @@ namespace RALNEDEX
     public class LevelManager : MonoBehaviour
     {
         public Map.Map map;
-        public Camera.SmoothFallow smoothFallow;
+        public Camera.SmoothFollow smoothFollow;
         public Transform carSpawnPosition;
 
         private void Start()
@@ -29,7 +29,7 @@ namespace RALNEDEX
                 .SetLocalPosition(carSpawnPosition.localPosition)
                 .Build(out GameObject carGameObject, out Car.Car car);
 
-            smoothFallow.SetTarget(carGameObject.transform);
+            smoothFollow.SetTarget(carGameObject.transform);
             EventManager.TriggerEvent(Canvas.LoadingCanvas.ListenerHideCanvas);
         }
     }

@@ -153,16 +153,16 @@ public class GameTests
         Assert.Equal("Пикап", car.name);
         Assert.False(car.engineMuted || car.movementDisabled);
         Assert.Equal("(3.0, 4.0, 0.0)", car.transform.position.ToString());
-        Assert.Equal("(3.0, 6.0, -10.0)", Find<SmoothFallow>().transform.position.ToString());
+        Assert.Equal("(3.0, 6.0, -10.0)", Find<SmoothFollow>().transform.position.ToString());
         Assert.Null(Find<LoadingCanvas>());
     }
 
     [Fact]
-    public void SmoothFallow_FollowsTheCarUntilItIsDestroyed()
+    public void SmoothFollow_FollowsTheCarUntilItIsDestroyed()
     {
         Play();
         var car = Find<RALNEDEX.Car.Car>();
-        var camera = Find<SmoothFallow>();
+        var camera = Find<SmoothFollow>();
         car.transform.position = new Vector3(10, 1, 0);
         Engine.Frame();
         Assert.Equal("(10.0, 3.0, -10.0)", camera.transform.position.ToString());

@@ -6,12 +6,12 @@ namespace RALNEDEX.Camera
     /// <summary>
     /// Keeps the camera over a target in X and Y while leaving its own Z depth untouched.
     /// </summary>
-    public class SmoothFallow : MonoBehaviour
+    public class SmoothFollow : MonoBehaviour
     {
         public Vector2 offest;
         public Transform target;
 
-        public SmoothFallow()
+        public SmoothFollow()
         {
         }
 
@@ -22,10 +22,10 @@ namespace RALNEDEX.Camera
         public void SetTarget(Transform target)
         {
             this.target = target;
-            StartCoroutine(Fallow());
+            StartCoroutine(Follow());
         }
 
-        IEnumerator Fallow()
+        IEnumerator Follow()
         {
             // The loop ends once the target is destroyed or cleared, leaving the camera where it
             // was.
